@@ -724,15 +724,17 @@ public class GUIScreen_Title : GUIScreen
 
 	private void ShowBackButtonAndSelect(GameObject newSelectedObject)
 	{
-		// Outside controller mode the back button is shown. The selection is then set again below
-		// to newSelectedObject, even when that is null.
+		// Outside controller mode the back button is shown, and selected when no object is given.
+		// In controller mode the given object is selected.
 		if (UICamera.currentScheme != UICamera.ControlScheme.Controller)
 		{
 			backButtonTransition.Show();
 			UICamera.selectedObject = newSelectedObject ? newSelectedObject : backButton.gameObject;
 		}
-
-		UICamera.selectedObject = newSelectedObject;
+		else
+		{
+			UICamera.selectedObject = newSelectedObject;
+		}
 	}
 
 	private void ResetIdleTime()

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class iOSVersion {
 
-	static Regex versionMatcher = new Regex(@"\OS\ (\d+)\.(\d+)\.?(\d?)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+	static Regex versionMatcher = new Regex(@"OS\ (\d+)\.(\d+)\.?(\d?)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
 	/// <summary>
 	/// Always returns three entries: major, minor and patch. Any number that is absent or

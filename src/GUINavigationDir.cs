@@ -1,0 +1,7 @@
+public enum GUINavigationDir
+{
+	Left,
+	Right,
+	Up,
+	Down
+}

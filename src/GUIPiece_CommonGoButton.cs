@@ -1,0 +1,4 @@
+public class GUIPiece_CommonGoButton : GUIPiece
+{
+	public GUIButton button = null;
+}

@@ -1,0 +1,3 @@
+public class GUIPiece_GamePowerup : GUIPiece
+{
+}

@@ -1,0 +1,5 @@
+public interface ILeaderboardEntry
+{
+	string Name { get; }
+	int Score { get; }
+}

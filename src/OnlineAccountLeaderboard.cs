@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class OnlineAccountLeaderboard
+{
+	public string id;
+	public string missionId;
+}

@@ -1,0 +1,50 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// An achievement of an online account. While loaded (the account is authenticated), progress
+/// reaches the account through Changed, and Unlocked once the total is reached. Progress is saved.
+/// </summary>
+public class OnlineAchievement : MonoBehaviour
+{
+	public int total = 1;
+
+	public Action<OnlineAchievement, int, int> Changed;
+	public Action<OnlineAchievement> Unlocked;
+
+	bool m_isLoaded = false;
+
+	public string Id { get; set; }
+	public OnlineAccount Account { get; set; }
+	public bool IsLoaded { get { return m_isLoaded; } }
+
+	string ProgressKey { get { return "achievement_" + Account.accountType + "_" + Id; } }
+
+	public void Load()
+	{
+		m_isLoaded = true;
+	}
+
+	public void Unload()
+	{
+		m_isLoaded = false;
+	}
+
+	public void SetProgress(int value)
+	{
+		value = Mathf.Min(value, total);
+		if (!m_isLoaded || value <= PlayerPrefs.GetInt(ProgressKey))
+		{
+			return;
+		}
+		PlayerPrefs.SetInt(ProgressKey, value);
+		if (Changed != null)
+		{
+			Changed(this, value, total);
+		}
+		if (value >= total && Unlocked != null)
+		{
+			Unlocked(this);
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class OnlineAchievementWithId
+{
+	public string id;
+	public OnlineAchievement achievement;
+}

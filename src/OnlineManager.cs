@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The connection to the game's server. It logs in when the game starts (and again after
+/// loginRetryDelay while that fails), runs the online tasks one frame after they are added, and
+/// holds the player, the friends, the news and the promos.
+/// </summary>
+public class OnlineManager : Singleton<OnlineManager>
+{
+	class TaskEntry
+	{
+		public OnlineTask task;
+		public Action<OnlineTask> onFinished;
+	}
+
+	public float loginRetryDelay = 10.0f;
+
+	public Action LoggedIn;
+	public Action LoggedOut;
+	public Action<OnlineClient.Result> NewsItemsLoaded;
+	public Action FriendPlayersChanged;
+
+	List<TaskEntry> m_tasks = new List<TaskEntry>();
+	OnlinePlayer m_player = new OnlinePlayer();
+	List<OnlinePlayer> m_friendPlayers = new List<OnlinePlayer>();
+	List<OnlineNewsItem> m_newsItems = new List<OnlineNewsItem>();
+	List<string> m_promoIds = new List<string>();
+	bool m_hasLoadedNews = false;
+	float m_nextLoginTime = 0.0f;
+
+	public bool IsLoggingIn { get; private set; }
+	public bool IsLoggedIn { get; private set; }
+	public OnlineClient.Result LastLoginError { get; private set; }
+	public OnlineClient.Result LastFriendLookupError { get; private set; }
+
+	public OnlinePlayer Player { get { return m_player; } }
+	public List<OnlinePlayer> FriendPlayers { get { return m_friendPlayers; } }
+	public List<OnlineNewsItem> NewsItems { get { return m_newsItems; } }
+	public List<string> PromoIds { get { return m_promoIds; } }
+
+	// The account and the other player of the last link conflict
+	public OnlineAccount LinkConflictAccount { get; private set; }
+	public OnlinePlayer LinkConflictPlayer { get; private set; }
+
+	public string PlayerName
+	{
+		get { return m_player.name; }
+		set
+		{
+			m_player.name = value;
+			if (IsLoggedIn)
+			{
+				OnlineClient.SetPlayerName(m_player.id, value);
+			}
+		}
+	}
+
+	string DeviceId
+	{
+		get
+		{
+			if (!PlayerPrefs.HasKey("device_id"))
+			{
+				PlayerPrefs.SetString("device_id", Guid.NewGuid().ToString());
+			}
+			return PlayerPrefs.GetString("device_id");
+		}
+	}
+
+	void Start()
+	{
+		IsLoggingIn = true;
+	}
+
+	void Update()
+	{
+		if (!IsLoggedIn && Time.realtimeSinceStartup >= m_nextLoginTime)
+		{
+			Login();
+		}
+
+		foreach (TaskEntry entry in m_tasks.ToArray())
+		{
+			entry.task.Run();
+			m_tasks.Remove(entry);
+			if (entry.onFinished != null)
+			{
+				entry.onFinished(entry.task);
+			}
+		}
+	}
+
+	void Login()
+	{
+		OnlinePlayer player;
+		OnlineClient.Result result = OnlineClient.Login(DeviceId, out player);
+		IsLoggingIn = false;
+		if (result != OnlineClient.Result.Success)
+		{
+			#if LOCAL_DEBUG
+			Debug.LogWarning("[ONLINE] Login failed: " + result);
+			#endif
+			LastLoginError = result;
+			m_nextLoginTime = Time.realtimeSinceStartup + loginRetryDelay;
+			return;
+		}
+
+		m_player = player;
+		LastLoginError = OnlineClient.Result.None;
+		IsLoggedIn = true;
+		List<string> promoIds;
+		if (OnlineClient.GetPromos(out promoIds) == OnlineClient.Result.Success)
+		{
+			m_promoIds = promoIds;
+		}
+		LoadNews(true);
+		if (LoggedIn != null)
+		{
+			LoggedIn();
+		}
+	}
+
+	public void AddTask(OnlineTask task, Action<OnlineTask> onFinished)
+	{
+		m_tasks.Add(new TaskEntry { task = task, onFinished = onFinished });
+	}
+
+	public T FindTask<T>(Predicate<T> match = null) where T : OnlineTask
+	{
+		TaskEntry entry = m_tasks.Find(e => e.task is T && (match == null || match((T)e.task)));
+		return entry != null ? (T)entry.task : null;
+	}
+
+	public void UpdatePlayerAfterLinkingAccount(OnlineAccount account, OnlinePlayer player)
+	{
+		if (player.id == m_player.id)
+		{
+			m_player.name = player.name;
+		}
+		else
+		{
+			LinkConflictAccount = account;
+			LinkConflictPlayer = player;
+		}
+	}
+
+	public void LookupFriends()
+	{
+		if (!IsLoggedIn)
+		{
+			return;
+		}
+		foreach (OnlineAccount account in OnlineAccount.Instances)
+		{
+			if (account.IsLinked && account.FriendAccountIds.Count > 0)
+			{
+				AddTask(new OnlineTask_LookupAccountFriends(account), OnLookupFriendsFinished);
+			}
+		}
+		AddTask(new OnlineTask_LookupFriendsById(SaveGameManager.Current.friendIds), OnLookupFriendsFinished);
+	}
+
+	void OnLookupFriendsFinished(OnlineTask task)
+	{
+		LastFriendLookupError = task.LastResult == OnlineClient.Result.Success ? OnlineClient.Result.None : task.LastResult;
+		if (task.LastResult == OnlineClient.Result.Success)
+		{
+			OnlineTask_LookupAccountFriends accountTask = task as OnlineTask_LookupAccountFriends;
+			List<OnlinePlayer> players = accountTask != null ? accountTask.ResultPlayers : ((OnlineTask_LookupFriendsById)task).ResultPlayers;
+			foreach (OnlinePlayer player in players)
+			{
+				if (player.id != m_player.id)
+				{
+					m_friendPlayers.RemoveAll(f => f.id == player.id);
+					m_friendPlayers.Add(player);
+					SaveGameManager.AddFriend(player.id);
+				}
+			}
+		}
+		if (FriendPlayersChanged != null)
+		{
+			FriendPlayersChanged();
+		}
+	}
+
+	public void LoadNews(bool force)
+	{
+		if (!IsLoggedIn || (m_hasLoadedNews && !force))
+		{
+			return;
+		}
+		List<OnlineNewsItem> newsItems;
+		OnlineClient.Result result = OnlineClient.GetNews(out newsItems);
+		if (result == OnlineClient.Result.Success)
+		{
+			m_newsItems = newsItems;
+			m_hasLoadedNews = true;
+		}
+		if (NewsItemsLoaded != null)
+		{
+			NewsItemsLoaded(result);
+		}
+	}
+}

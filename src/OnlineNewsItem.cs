@@ -1,0 +1,5 @@
+public class OnlineNewsItem
+{
+	public string id;
+	public string text;
+}

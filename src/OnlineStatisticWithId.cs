@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class OnlineStatisticWithId
+{
+	public string id;
+	public OnlineStatistic statistic;
+}
