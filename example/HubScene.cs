@@ -193,17 +193,19 @@ public class HubScene
 		}
 
 		string[] languageNames = { "English", "French", "German" };
+		GUIButton firstButton = title.languages.languageButtons[0].languageButton;
 		title.languages.languageButtons = new GUIScreen_Title.LanguageButtonData[languageNames.Length];
 		for (int i = 0; i < languageNames.Length; i++)
 		{
-			GUIButton button = Child<GUIButton>(title.transform, "languages.languageButtons[" + i + "].languageButton");
+			GUIButton button = i == 0 ? firstButton : Child<GUIButton>(title.transform, "languages.languageButtons[" + i + "].languageButton");
 			title.languages.languageButtons[i] = new GUIScreen_Title.LanguageButtonData { languageName = languageNames[i], languageButton = button };
 		}
 
+		Renderer firstRenderer = title.progress.comboFillRenderers[0];
 		title.progress.comboFillRenderers = new Renderer[5];
 		for (int i = 0; i < title.progress.comboFillRenderers.Length; i++)
 		{
-			title.progress.comboFillRenderers[i] = Child<Renderer>(title.transform, "progress.comboFillRenderers[" + i + "]");
+			title.progress.comboFillRenderers[i] = i == 0 ? firstRenderer : Child<Renderer>(title.transform, "progress.comboFillRenderers[" + i + "]");
 		}
 		title.progress.easyComboFillTexture = new Texture { name = "combo_fill_easy" };
 		title.progress.hardComboFillTexture = new Texture { name = "combo_fill_hard" };

@@ -22,10 +22,12 @@ public static class Program
 	{
 		string dataPath = Path.Combine(Path.GetTempPath(), "hub-example-" + Guid.NewGuid().ToString("N"));
 		string saveFile = null;
-		for (int i = 0; i + 1 < args.Length; i += 2)
+		bool offline = false;
+		for (int i = 0; i < args.Length; i += 2)
 		{
 			switch (args[i])
 			{
+				case "--offline": offline = true; i--; break;
 				case "--data": dataPath = args[i + 1]; break;
 				case "--save": saveFile = args[i + 1]; break;
 				case "--os": SystemInfo.operatingSystem = args[i + 1]; break;
@@ -51,6 +53,7 @@ public static class Program
 		Application.quitting += () => s_quit = true;
 
 		s_scene = HubScene.Load(dataPath);
+		GameServer.Offline = offline;
 		GUIScreenManager.PushScreen(s_scene.title);
 		Engine.Run(0.5f, FrameTime);
 		Print();
@@ -205,7 +208,7 @@ public static class Program
 			Renderer renderer = t.GetComponent<Renderer>();
 			if (renderer && renderer.enabled) shown.Add(name + " = " + (renderer.material.mainTexture ? renderer.material.mainTexture.name : "-"));
 		}
-		Console.WriteLine("panels: " + string.Join(", ", panels));
+		Console.WriteLine("panels: " + string.Join(", ", panels) + "   pieces: " + string.Join(", ", Scene.Roots.Where(go => go.GetComponent<GUIPiece>() && go.activeSelf).Select(go => go.name)));
 		foreach (string item in shown) Console.WriteLine("  " + item);
 		foreach (GameObject go in new GameObject[] { Scene.Find("challenges.noChallengesObject"), Scene.Find("challenges.toggleMirrorModeObject"), Scene.Find("challenges.allChallengesCompleteObject"), Scene.Find("progress.hardComboAddonObject") })
 		{
