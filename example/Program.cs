@@ -20,7 +20,7 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
-		string dataPath = Path.Combine(Path.GetTempPath(), "hub-example-" + Guid.NewGuid().ToString("N"));
+		string dataPath = null;
 		string saveFile = null;
 		bool offline = false;
 		for (int i = 0; i < args.Length; i += 2)
@@ -43,6 +43,9 @@ public static class Program
 				default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
 			}
 		}
+		// Without --data, the run keeps its data in a new folder that goes when it ends.
+		bool isTemporary = dataPath == null;
+		dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "hub-example-" + Guid.NewGuid().ToString("N"));
 		if (saveFile != null)
 		{
 			Directory.CreateDirectory(dataPath);
@@ -81,6 +84,10 @@ public static class Program
 				break;
 			}
 			Print();
+		}
+		if (isTemporary)
+		{
+			Directory.Delete(dataPath, true);
 		}
 		return 0;
 	}
