@@ -43,6 +43,7 @@ public class ProfileTests : HubTest
 		Save.friendIds.AddRange(new[] { "bo", "ann" });
 		OpenProfile(title.friends.button);
 		GUIElementList list = title.friends.friendList;
+		Assert.Equal(title.backButton.gameObject, UICamera.selectedObject);
 		Assert.True(title.friends.friendListTransition.IsShowing);
 		Assert.Equal(3, list.ElementCount);
 		Assert.True(list.GetElementAt<GUIElement_HubFriendsPlayer>(0).IsLocalPlayer);
