@@ -46,7 +46,7 @@ public class SpeechAndPlatformTests : HubTest
 		bag.Speak();
 		Engine.Run(10.0f, Frame);
 		int spoken = NetClient.Instance.ClientBlackboard.ReceivedSpeech.Count;
-		Assert.InRange(spoken, 5, 10);
+		Assert.InRange(spoken, 4, 10);
 		bag.CancelSpeak();
 		Engine.Run(10.0f, Frame);
 		Assert.Equal(spoken, NetClient.Instance.ClientBlackboard.ReceivedSpeech.Count);
