@@ -4,7 +4,6 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	public int width = 100;
 	public int height = 100;
 	[SerializeField] float m_alpha = 1.0f;
 

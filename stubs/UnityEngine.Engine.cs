@@ -175,7 +175,6 @@ namespace UnityEngine
 		}
 
 		internal static void CancelInvokes(MonoBehaviour owner) { s_invokes.RemoveAll(i => i.owner == owner); }
-		internal static bool IsInvoking(MonoBehaviour owner) { return s_invokes.Exists(i => i.owner == owner); }
 
 		// Instantiate: the clone gets the serialized (public) fields, with references inside the
 		// cloned tree pointed at the clones.

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
 		public static Vector3 zero { get { return new Vector3(); } }
-		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -88,11 +87,9 @@ namespace UnityEngine
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static int Clamp(int v, int min, int max) { return v < min ? min : (v > max ? max : v); }
 		public static float Clamp01(float v) { return Clamp(v, 0.0f, 1.0f); }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 	}
 
@@ -100,7 +97,6 @@ namespace UnityEngine
 	{
 		static System.Random s_random = new System.Random();
 
-		public static void InitState(int seed) { s_random = new System.Random(seed); }
 		public static float value { get { return (float)s_random.NextDouble(); } }
 		public static float Range(float min, float max) { return min + (max - min) * value; }
 		/// <summary>The int form leaves max out, as Unity's does.</summary>

@@ -50,7 +50,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Application.Log(message, LogType.Log); }
 		public static void LogWarning(object message) { Application.Log(message, LogType.Warning); }
-		public static void LogError(object message) { Application.Log(message, LogType.Error); }
 	}
 
 	public static class Screen
@@ -100,7 +99,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
 		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		static void Set(string key, string value)
 		{
@@ -123,18 +121,16 @@ namespace UnityEngine
 	public static class Input
 	{
 		static HashSet<KeyCode> s_down = new HashSet<KeyCode>();
-		static HashSet<KeyCode> s_held = new HashSet<KeyCode>();
 
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return s_down.Contains(key) || s_held.Contains(key); }
 
-		/// <summary>The player presses the key this frame, or (held) it is still down from before.</summary>
+		/// <summary>The player presses the key this frame; a held key (a repeat) is not down this frame.</summary>
 		public static void SetKey(KeyCode key, bool held)
 		{
-			(held ? s_held : s_down).Add(key);
+			if (!held) s_down.Add(key);
 		}
 
-		internal static void EndFrame() { s_down.Clear(); s_held.Clear(); }
+		internal static void EndFrame() { s_down.Clear(); }
 	}
 
 	public class AndroidJavaClass : IDisposable

@@ -103,7 +103,6 @@ namespace UnityEngine
 		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 		public void CancelInvoke() { Engine.CancelInvokes(this); }
-		public bool IsInvoking() { return Engine.IsInvoking(this); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -116,7 +115,6 @@ namespace UnityEngine
 		public Vector3 localPosition;
 		public Vector3 localEulerAngles;
 
-		public Vector3 position { get { return m_parent != null ? m_parent.position + localPosition : localPosition; } }
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
 
