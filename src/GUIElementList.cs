@@ -56,10 +56,15 @@ public class GUIElementList : MonoBehaviour
 	public int RemoveAllElements<T>(Predicate<T> match) where T : Component
 	{
 		int count = 0;
-		while (FindElement<T>(match))
+		foreach (GameObject element in m_elements.ToArray())
 		{
-			RemoveElement<T>(match);
-			count++;
+			T component = element.GetComponent<T>();
+			if (component && match(component))
+			{
+				m_elements.Remove(element);
+				Destroy(element);
+				count++;
+			}
 		}
 		return count;
 	}
