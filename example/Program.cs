@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using Prime31;
 using UnityEngine;
 
@@ -106,7 +107,7 @@ public static class Program
 					Console.WriteLine("nothing shown is called " + rest);
 					return;
 				}
-				UICamera.Notify(target, "OnClick", null);
+				UICamera.Click(target);
 				break;
 			case "select": UICamera.selectedObject = FindShown(rest); break;
 			case "nav":
@@ -137,13 +138,25 @@ public static class Program
 				if (words[1] == "offline" || words[1] == "online") GameServer.Offline = words[1] == "offline";
 				else if (words[1] == "promo") GameServer.Promos.Add(new GameServer.Item { id = words[2] });
 				else if (words[1] == "news") GameServer.News.Add(new GameServer.Item { id = words[2], text = string.Join(" ", words.Skip(3)) });
+				else if (words[1] == "savegame") UploadFromOtherDevice(int.Parse(words[2]));
 				break;
+			case "mirror": Mission.Instance.MirrorMode = words[1] == "on"; break;
 			case "speak": s_scene.speechBag.Speak(); break;
 			case "cancelspeak": s_scene.speechBag.CancelSpeak(); break;
 			case "ios": Console.WriteLine("iOSVersion.Get(): " + string.Join(".", iOSVersion.Get())); break;
 			default: Console.WriteLine("unknown command " + words[0]); return;
 		}
 		Engine.Step(FrameTime);
+	}
+
+	// Another device of this player uploads a newer copy of the save game with these coins.
+	static void UploadFromOtherDevice(int coins)
+	{
+		JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+		GameServer.SaveGame copy = GameServer.GetSaveGame(OnlineManager.Instance.Player.id);
+		SaveGameManager.Data data = copy != null ? JsonSerializer.Deserialize<SaveGameManager.Data>(copy.data, options) : new SaveGameManager.Data();
+		data.coins = coins;
+		GameServer.PutSaveGame(OnlineManager.Instance.Player.id, JsonSerializer.Serialize(data, options), copy != null ? copy.revision + 1 : 1);
 	}
 
 	// The display name of a game object: its name, under the name of its parent unless that is a
@@ -211,7 +224,8 @@ public static class Program
 			UISprite sprite = t.GetComponent<UISprite>();
 			if (sprite && sprite.spriteName.Length > 0) shown.Add(name + " = " + sprite.spriteName + (sprite.flip != UIBasicSprite.Flip.Nothing ? " (flipped)" : ""));
 			GUIButton button = t.GetComponent<GUIButton>();
-			if (button && ((button.isToggle && button.IsSelected) || button.IsDisabled)) shown.Add(name + (button.IsDisabled ? " [disabled]" : " [on]"));
+			if (button && (button.IsSelected || button.IsDisabled)) shown.Add(name + (button.IsDisabled ? " [disabled]" : " [on]"));
+			if (button && button.IsFocused) shown.Add(name + " [focused]");
 			Renderer renderer = t.GetComponent<Renderer>();
 			if (renderer && renderer.enabled) shown.Add(name + " = " + (renderer.material.mainTexture ? renderer.material.mainTexture.name : "-"));
 		}

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// A list of GUI elements instantiated from one prefab under this object and stacked by
-/// elementOffset.
+/// elementOffset; sorting them sorts the children too.
 /// </summary>
 public class GUIElementList : MonoBehaviour
 {
@@ -77,6 +77,10 @@ public class GUIElementList : MonoBehaviour
 	public void SortElements<T>(Comparison<T> comparison) where T : Component
 	{
 		m_elements.Sort((a, b) => comparison(a.GetComponent<T>(), b.GetComponent<T>()));
+		for (int i = 0; i < m_elements.Count; i++)
+		{
+			m_elements[i].transform.SetSiblingIndex(i);
+		}
 	}
 
 	public void UpdateElementPositions()

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// A player in the friends panel. Selecting it shows its remove button. The local player sorts
-/// first, then the others by name.
+/// A player in the friends panel. Selecting it turns its toggle on and shows its remove button.
+/// The local player sorts first, then the others by name.
 /// </summary>
 public class GUIElement_HubFriendsPlayer : MonoBehaviour
 {
@@ -23,6 +23,7 @@ public class GUIElement_HubFriendsPlayer : MonoBehaviour
 		set
 		{
 			m_isSelected = value;
+			selectToggleButton.IsSelected = value;
 			removeButton.gameObject.SetActive(value);
 		}
 	}

@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Opens one screen at a time. A pushed screen opens on the next frame; until then the manager is
 /// blocked. The back key asks the open screen first and goes back to the previous one when it
-/// declines. Presses reach the open screen through NGUI's generic event handler.
+/// declines. Presses on the background reach the open screen through NGUI's generic event
+/// handler.
 /// </summary>
 public class GUIScreenManager : Singleton<GUIScreenManager>
 {
@@ -74,7 +75,7 @@ public class GUIScreenManager : Singleton<GUIScreenManager>
 
 	void OnPress(bool isPressed)
 	{
-		if (m_currentScreen)
+		if (m_currentScreen && !UICamera.isOverUI)
 		{
 			m_currentScreen.OnPress(isPressed);
 		}

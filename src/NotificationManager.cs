@@ -4,8 +4,8 @@ using UnityEngine.iOS;
 
 /// <summary>
 /// Deep links from the notifications that the player opened the game from. A link names a hub
-/// screen ("map", "shop", "news", "photos", "gift", "versus"). The platform's kind is made on first
-/// use.
+/// screen ("map", "shop", "news", "photos", "gift", "versus"), opened as the hub's own button opens
+/// it. The platform's kind is made on first use.
 /// </summary>
 public class NotificationManager
 {
@@ -58,8 +58,14 @@ public class NotificationManager
 			case "shop": screen = GUIScreen.Get<GUIScreen_HubShop>(); break;
 			case "news": screen = GUIScreen.Get<GUIScreen_HubNews>(); break;
 			case "photos": screen = GUIScreen.Get<GUIScreen_HubPhotos>(); break;
-			case "gift": screen = GUIScreen.Get<GUIScreen_HubGift>(); break;
-			case "versus": screen = GUIScreen.Get<GUIScreen_HubVersus>(); break;
+			case "gift":
+				screen = GUIScreen.Get<GUIScreen_HubGift>();
+				GUIScreen.Get<GUIScreen_HubGift>().SetZoneId(GUIScreen.Get<GUIScreen_Title>().adZoneId);
+				break;
+			case "versus":
+				screen = GUIScreen.Get<GUIScreen_HubVersus>();
+				GUIScreen.Get<GUIScreen_HubVersus>().SetInitialMode(GUIScreen_HubVersus.DiscoverMode.Choose);
+				break;
 		}
 		if (screen)
 		{

@@ -47,6 +47,7 @@ public class UICamera : MonoBehaviour
 	public enum ControlScheme { Mouse, Touch, Controller }
 
 	static GameObject s_selectedObject;
+	static GameObject s_eventTarget;
 
 	public static ControlScheme currentScheme = ControlScheme.Mouse;
 
@@ -70,10 +71,22 @@ public class UICamera : MonoBehaviour
 		}
 	}
 
+	/// <summary>Whether the event being sent hit a widget rather than falling through.</summary>
+	public static bool isOverUI { get { return s_eventTarget && s_eventTarget != fallThrough; } }
+
 	/// <summary>Sends an event (OnClick, OnPress, OnDrag, OnScroll, OnKey, OnInput) to an object.</summary>
 	public static void Notify(GameObject target, string eventName, object value)
 	{
+		s_eventTarget = target;
 		if (target) target.SendMessage(eventName, value);
 		if (genericEventHandler && genericEventHandler != target) genericEventHandler.SendMessage(eventName, value);
+	}
+
+	/// <summary>A touch or mouse click on an object: OnPress(true), OnPress(false), then OnClick.</summary>
+	public static void Click(GameObject target)
+	{
+		Notify(target, "OnPress", true);
+		Notify(target, "OnPress", false);
+		Notify(target, "OnClick", null);
 	}
 }

@@ -118,6 +118,12 @@ namespace UnityEngine
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
 
+		public void SetSiblingIndex(int index)
+		{
+			m_parent.m_children.Remove(this);
+			m_parent.m_children.Insert(index, this);
+		}
+
 		public Transform parent
 		{
 			get { return m_parent; }

@@ -144,6 +144,22 @@ public class HubPanelTests : HubTest
 	}
 
 	[Fact]
+	public void DeepLinksOpenTheGiftWithTheHubsAdZoneAndVersusToChoose()
+	{
+		Open();
+		foreach (string link in new[] { "gift", "versus" })
+		{
+			UnityEngine.iOS.NotificationServices.Open(new UnityEngine.iOS.LocalNotification { userInfo = { { "deeplink", link } } });
+			Engine.Run(0.1f, Frame);
+			Back();
+			Engine.Step(Frame);
+		}
+		Assert.Equal(50, SaveGameManager.Coins);
+		Assert.Equal(GUIScreen_HubVersus.DiscoverMode.Choose, GUIScreen.Get<GUIScreen_HubVersus>().Mode);
+		Assert.Equal(NetServer.StateType.Initial, NetServer.Instance.State);
+	}
+
+	[Fact]
 	public void ControllerNavigationMovesBetweenTheHubButtons()
 	{
 		Open();

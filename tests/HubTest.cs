@@ -28,7 +28,7 @@ public abstract class HubTest : IDisposable
 
 	protected static void Click(Component button)
 	{
-		UICamera.Notify(button.gameObject, "OnClick", null);
+		UICamera.Click(button.gameObject);
 		Engine.Step(Frame);
 	}
 

@@ -40,6 +40,7 @@ public class ProfileTests : HubTest
 	[Fact]
 	public void FriendsListTheLocalPlayerFirstAndCanBeSelectedAndRemoved()
 	{
+		GameServer.Players[1].name = "Al";
 		Save.friendIds.AddRange(new[] { "bo", "ann" });
 		OpenProfile(title.friends.button);
 		GUIElementList list = title.friends.friendList;
@@ -47,21 +48,22 @@ public class ProfileTests : HubTest
 		Assert.True(title.friends.friendListTransition.IsShowing);
 		Assert.Equal(3, list.ElementCount);
 		Assert.True(list.GetElementAt<GUIElement_HubFriendsPlayer>(0).IsLocalPlayer);
-		Assert.Equal("Ann", list.GetElementAt<GUIElement_HubFriendsPlayer>(1).Player.name);
 
-		GUIElement_HubFriendsPlayer ann = list.GetElementAt<GUIElement_HubFriendsPlayer>(1);
-		GUIElement_HubFriendsPlayer bo = list.GetElementAt<GUIElement_HubFriendsPlayer>(2);
+		GUIElement_HubFriendsPlayer al = list.GetElementAt<GUIElement_HubFriendsPlayer>(1);
+		GUIElement_HubFriendsPlayer ann = list.GetElementAt<GUIElement_HubFriendsPlayer>(2);
+		Assert.Equal("Al", al.Player.name);
+		Assert.Same(al.transform, list.transform.GetChild(1));
+		Click(al.selectToggleButton);
 		Click(ann.selectToggleButton);
-		Click(bo.selectToggleButton);
-		Assert.False(ann.IsSelected);
-		Assert.True(bo.removeButton.gameObject.activeSelf);
+		Assert.False(al.IsSelected || al.selectToggleButton.IsSelected);
+		Assert.True(ann.removeButton.gameObject.activeSelf && ann.selectToggleButton.IsSelected);
 		Click(list.GetElementAt<GUIElement_HubFriendsPlayer>(0).selectToggleButton);
 		Assert.False(list.GetElementAt<GUIElement_HubFriendsPlayer>(0).IsSelected);
 
-		Click(bo.removeButton);
+		Click(ann.removeButton);
 		Assert.Equal(2, list.ElementCount);
-		Assert.Equal(new List<string> { "ann" }, Save.friendIds);
-		Assert.DoesNotContain(OnlineManager.Instance.FriendPlayers, p => p.id == "bo");
+		Assert.Equal(new List<string> { "bo" }, Save.friendIds);
+		Assert.DoesNotContain(OnlineManager.Instance.FriendPlayers, p => p.id == "ann");
 	}
 
 	[Fact]

@@ -73,6 +73,7 @@ public class SettingsTests : HubTest
 	{
 		OpenSetting(title.news.button);
 		Assert.IsType<GUIScreen_HubNews>(GUIScreenManager.CurrentScreen);
+		Assert.Equal("New canyon mission\nDouble coins weekend", GUIScreen.Get<GUIScreen_HubNews>().label.text);
 		Back();
 		Assert.Equal(0, title.settingsNotificationIndicator.Count);
 		Assert.Equal(0, GUIScreen_HubNews.NewNewsCount);
@@ -106,8 +107,10 @@ public class SettingsTests : HubTest
 		OpenSetting(title.generalSettings.button);
 		Click(title.generalSettings.difficultyButton);
 		Assert.True(GUIPiece.Get<GUIPiece_HubChooseDifficulty>().IsShowing);
+		Click(GUIPiece.Get<GUIPiece_HubChooseDifficulty>().hardButton);
 		Back();
 		Assert.True(title.generalSettings.transition.IsShowing);
+		Assert.Equal("Hard", title.generalSettings.difficultyWidget.label.text);
 		Back();
 
 		Click(title.profileButton);
@@ -117,5 +120,6 @@ public class SettingsTests : HubTest
 		Assert.False(GUIPiece.Get<GUIPiece_HubChooseDifficulty>().IsShowing);
 		Assert.True(title.progress.transition.IsShowing);
 		Assert.False(title.generalSettings.transition.IsShowing);
+		Assert.True(title.progress.hardComboAddonObject.activeSelf);
 	}
 }
