@@ -291,12 +291,18 @@ public class HubScene
 		facebook.accountType = "facebook";
 		facebook.iconName = "icon_facebook";
 		facebook.displayName = "ACCOUNT_FACEBOOK";
-		gameCenter = Scene.Create<OnlineAccount_GameCenter>("gamecenter");
-		gameCenter.accountType = "gamecenter";
-		gameCenter.iconName = "icon_gamecenter";
-		gameCenter.displayName = "ACCOUNT_GAMECENTER";
+		List<OnlineAccount> accounts = new List<OnlineAccount> { facebook };
+		// Game Center is an iOS service: only an iOS build holds it.
+		if (Application.platform == RuntimePlatform.IPhonePlayer)
+		{
+			gameCenter = Scene.Create<OnlineAccount_GameCenter>("gamecenter");
+			gameCenter.accountType = "gamecenter";
+			gameCenter.iconName = "icon_gamecenter";
+			gameCenter.displayName = "ACCOUNT_GAMECENTER";
+			accounts.Add(gameCenter);
+		}
 
-		foreach (OnlineAccount account in new OnlineAccount[] { facebook, gameCenter })
+		foreach (OnlineAccount account in accounts)
 		{
 			OnlineAchievement achievement = Scene.CreatePrefab<OnlineAchievement>("achievement_combo");
 			achievement.total = 10;

@@ -124,7 +124,9 @@ public static class Program
 			case "type": UICamera.Notify(UICamera.selectedObject, "OnInput", rest); break;
 			case "wait": Engine.Run(float.Parse(words[1]), FrameTime); return;
 			case "facebook":
+				if (words[1] == "accept" && words.Length > 3) FacebookSignIn.Profile = new FacebookMeResult { id = words[2], name = string.Join(" ", words.Skip(3)) };
 				if (words[1] == "accept") FacebookSignIn.Accept();
+				else if (words[1] == "expire") FacebookSignIn.Expire();
 				else if (words[1] == "cancel") FacebookSignIn.Cancel();
 				else if (words[1] == "fail") FacebookSignIn.Fail(rest.Substring(5));
 				else if (words[1] == "graphfail") FacebookSignIn.FailGraphRequest(rest.Substring(10));
@@ -141,8 +143,28 @@ public static class Program
 				else if (words[1] == "savegame") UploadFromOtherDevice(int.Parse(words[2]));
 				break;
 			case "mirror": Mission.Instance.MirrorMode = words[1] == "on"; break;
-			case "speak": s_scene.speechBag.Speak(); break;
+			case "speak": s_scene.speechBag.Speak(words.Length > 1 ? int.Parse(words[1]) : 0); break;
 			case "cancelspeak": s_scene.speechBag.CancelSpeak(); break;
+			case "speechline": Console.WriteLine("speech line: \"" + s_scene.speechBag.ServerGetSpeechLine() + "\""); break;
+			case "speechbag":
+				s_scene.speechBag.minDelayTime = float.Parse(words[1]);
+				s_scene.speechBag.maxDelayTime = float.Parse(words[2]);
+				s_scene.speechBag.chanceToSpeak = float.Parse(words[3]);
+				s_scene.speechBag.repeat = words[4] == "repeat";
+				break;
+			case "achievement":
+				// Gameplay sets an achievement's progress on every account.
+				foreach (OnlineAchievement achievement in OnlineAccount.Instances.SelectMany(a => a.GetComponentsInChildren<OnlineAchievement>()).Where(a => a.name == words[1]))
+				{
+					achievement.SetProgress(int.Parse(words[2]));
+				}
+				break;
+			case "webpage":
+				// What a screen of the game does to open an account's web page.
+				OnlineAccount account = OnlineAccount.Instances.Find(a => a.accountType == words[1]);
+				if (account.CanShowWebPage) account.ShowWebPage();
+				else Console.WriteLine(account + " cannot show a web page");
+				break;
 			case "ios": Console.WriteLine("iOSVersion.Get(): " + string.Join(".", iOSVersion.Get())); break;
 			default: Console.WriteLine("unknown command " + words[0]); return;
 		}
@@ -245,6 +267,10 @@ public static class Program
 		{
 			Console.WriteLine("account " + account + ": " + (account.IsLinked ? "linked" : "not linked") + (account.IsAuthenticated ? ", authenticated" : "")
 				+ (account.IsProcessing ? ", processing" : "") + (account.HasError ? ", error " + account.LastResult + " " + account.LastAuthFailReason : "") + ", intent " + account.LastUserIntent);
+			foreach (OnlineAchievement achievement in account.GetComponentsInChildren<OnlineAchievement>().Where(a => a.Account))
+			{
+				Console.WriteLine("  achievement " + achievement.name + " (" + achievement.Id + "): " + achievement.Progress + "/" + achievement.total + (achievement.IsLoaded ? ", loaded" : ""));
+			}
 		}
 		if (FacebookSignIn.IsDialogOpen) Console.WriteLine("facebook: the login dialog is open (facebook accept | cancel | fail MESSAGE)");
 		if (NetClient.Instance.IsConnected) Console.WriteLine("speech received: " + string.Join(" / ", NetClient.Instance.ClientBlackboard.ReceivedSpeech));

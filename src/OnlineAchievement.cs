@@ -17,6 +17,7 @@ public class OnlineAchievement : MonoBehaviour
 	public string Id { get; set; }
 	public OnlineAccount Account { get; set; }
 	public bool IsLoaded { get { return m_isLoaded; } }
+	public int Progress { get { return PlayerPrefs.GetInt(ProgressKey); } }
 
 	string ProgressKey { get { return "achievement_" + Account.accountType + "_" + Id; } }
 
@@ -33,7 +34,7 @@ public class OnlineAchievement : MonoBehaviour
 	public void SetProgress(int value)
 	{
 		value = Mathf.Min(value, total);
-		if (!m_isLoaded || value <= PlayerPrefs.GetInt(ProgressKey))
+		if (!m_isLoaded || value <= Progress)
 		{
 			return;
 		}

@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The connection to the game's server. It logs in when the game starts (and again after
-/// loginRetryDelay while that fails), runs the online tasks one frame after they are added, and
-/// holds the player, the friends, the news and the promos.
+/// loginRetryDelay while that fails) and then looks the friends up, runs the online tasks one frame
+/// after they are added, and holds the player, the friends, the news and the promos.
 /// </summary>
 public class OnlineManager : Singleton<OnlineManager>
 {
@@ -107,15 +107,22 @@ public class OnlineManager : Singleton<OnlineManager>
 			return;
 		}
 
+		// A name typed before the login is kept and sent to the server.
+		string typedName = m_player.name;
 		m_player = player;
 		LastLoginError = OnlineClient.Result.None;
 		IsLoggedIn = true;
+		if (!string.IsNullOrEmpty(typedName))
+		{
+			PlayerName = typedName;
+		}
 		List<string> promoIds;
 		if (OnlineClient.GetPromos(out promoIds) == OnlineClient.Result.Success)
 		{
 			m_promoIds = promoIds;
 		}
 		LoadNews(true);
+		LookupFriends();
 		if (LoggedIn != null)
 		{
 			LoggedIn();

@@ -118,6 +118,9 @@ namespace Prime31
 			if (FacebookManager.loginFailedEvent != null) FacebookManager.loginFailedEvent(new P31Error { message = message, code = 1 });
 		}
 
+		/// <summary>The session ends on Facebook's side, without telling the app.</summary>
+		public static void Expire() { s_accessToken = null; }
+
 		/// <summary>A graph request fails, for example because the session was ended on Facebook.</summary>
 		public static void FailGraphRequest(string message)
 		{

@@ -28,6 +28,11 @@ public class HubPanelTests : HubTest
 		Back();
 		Assert.True(title.accountsTransition.IsShowing);
 		Assert.Equal("Kit", OnlineManager.Instance.PlayerName);
+
+		GameServer.Offline = false;
+		Engine.Run(10.0f, Frame);
+		Assert.Equal("Kit", OnlineManager.Instance.PlayerName);
+		Assert.Equal("Kit", GameServer.Players.Find(p => p.id == OnlineManager.Instance.Player.id).name);
 	}
 
 	[Fact]
@@ -35,6 +40,7 @@ public class HubPanelTests : HubTest
 	{
 		Open();
 		Click(title.accountsButton);
+		Click(title.accountsIntroOkayButton);
 		Click(AccountElement(0).toggleButton);
 		Assert.True(FacebookSignIn.IsDialogOpen);
 		FacebookSignIn.Fail("No network");

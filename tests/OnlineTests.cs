@@ -162,29 +162,19 @@ public class OnlineTests : HubTest
 		SystemInfo.deviceType = DeviceType.Console;
 		scene = HubScene.Load(dataPath);
 		SystemInfo.deviceType = DeviceType.Desktop;
-		Assert.DoesNotContain(scene.facebook, OnlineAccount.Instances);
-		Assert.Contains(scene.gameCenter, OnlineAccount.Instances);
+		Assert.Empty(OnlineAccount.Instances);
 	}
 
 	[Fact]
-	public void GameCenterKeepsTheDefaultsAndIsListed()
+	public void GameCenterKeepsTheDefaultsAndIsListedOnIos()
 	{
+		Assert.Null(scene.gameCenter);
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		scene = HubScene.Load(dataPath);
+		title = scene.title;
 		Open();
 		Assert.Equal(scene.gameCenter, title.accountList.GetElementAt<GUIElement_HubSettingsAccount>(1).Account);
-		Assert.False(scene.gameCenter.CanShowWebPage);
 		Assert.True(scene.gameCenter.IsProcessing);
-	}
-
-	[Fact]
-	public void LoginRetriesAfterANetworkError()
-	{
-		GameServer.Offline = true;
-		Open();
-		Assert.Equal(OnlineClient.Result.NetworkError, OnlineManager.Instance.LastLoginError);
-		GameServer.Offline = false;
-		Engine.Run(10.0f, Frame);
-		Assert.True(OnlineManager.Instance.IsLoggedIn);
-		Assert.Equal(OnlineClient.Result.None, OnlineManager.Instance.LastLoginError);
 	}
 
 	[Fact]

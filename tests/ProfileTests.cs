@@ -84,12 +84,19 @@ public class ProfileTests : HubTest
 	}
 
 	[Fact]
-	public void BeforeLoginFriendsShowTheLoginError()
+	public void BeforeLoginFriendsShowTheLoginErrorAndTheLoginLooksThemUp()
 	{
 		GameServer.Offline = true;
+		Save.friendIds.Add("ann");
 		OpenProfile(title.friends.button);
 		Assert.False(OnlineManager.Instance.IsLoggedIn);
 		Assert.True(title.friends.loadFriendsErrorTransition.IsShowing);
+
+		GameServer.Offline = false;
+		Engine.Run(10.0f, Frame);
+		Assert.Equal(OnlineClient.Result.None, OnlineManager.Instance.LastLoginError);
+		Assert.True(title.friends.friendListTransition.IsShowing);
+		Assert.Equal("Ann", title.friends.friendList.GetElementAt<GUIElement_HubFriendsPlayer>(1).Player.name);
 	}
 
 	[Fact]
