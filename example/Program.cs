@@ -273,7 +273,7 @@ public static class Program
 			}
 		}
 		if (FacebookSignIn.IsDialogOpen) Console.WriteLine("facebook: the login dialog is open (facebook accept | cancel | fail MESSAGE)");
-		if (NetClient.Instance.IsConnected) Console.WriteLine("speech received: " + string.Join(" / ", NetClient.Instance.ClientBlackboard.ReceivedSpeech));
+		if (NetClient.Instance.IsConnected) Console.WriteLine("speech received: " + string.Join(" / ", NetClient.Instance.ClientBlackboard.receivedSpeech));
 		foreach (string message in s_log) Console.WriteLine("log: " + message);
 		s_log.Clear();
 	}

@@ -26,9 +26,10 @@ public class GUIButton : MonoBehaviour
 
 	bool m_isSelected = false;
 	bool m_isFocused = false;
+	bool m_isDisabled = false;
 
 	public bool IsSelected { get { return m_isSelected; } set { m_isSelected = value; } }
-	public bool IsDisabled { get; set; }
+	public bool IsDisabled { get { return m_isDisabled; } set { m_isDisabled = value; } }
 
 	public bool IsFocused
 	{
@@ -45,7 +46,7 @@ public class GUIButton : MonoBehaviour
 
 	void OnClick()
 	{
-		if (IsDisabled)
+		if (m_isDisabled)
 		{
 			return;
 		}

@@ -9,8 +9,9 @@ public class GUIElement_HubChallenge : MonoBehaviour
 	public GUIButton skipButton = null;
 
 	MissionObjective m_objective = null;
+	Item_ChallengeStar m_challengeStar = null;
 
-	public Item_ChallengeStar ChallengeStar { get; set; }
+	public Item_ChallengeStar ChallengeStar { get { return m_challengeStar; } set { m_challengeStar = value; } }
 
 	public MissionObjective Objective
 	{

@@ -9,25 +9,26 @@ public class GUIPlayerName : MonoBehaviour
 	public UILabel label = null;
 
 	string m_typedName = string.Empty;
+	bool m_isEditing = false;
 
-	public bool IsEditing { get; private set; }
+	public bool IsEditing { get { return m_isEditing; } }
 
 	public void StopEditing()
 	{
-		IsEditing = false;
+		m_isEditing = false;
 		OnlineManager.Instance.PlayerName = m_typedName;
 	}
 
 	void OnClick()
 	{
 		m_typedName = string.Empty;
-		IsEditing = true;
+		m_isEditing = true;
 		UICamera.selectedObject = gameObject;
 	}
 
 	void OnInput(string text)
 	{
-		if (IsEditing)
+		if (m_isEditing)
 		{
 			m_typedName += text;
 		}
@@ -35,6 +36,6 @@ public class GUIPlayerName : MonoBehaviour
 
 	void Update()
 	{
-		label.text = IsEditing ? m_typedName + "|" : OnlineManager.Instance.PlayerName;
+		label.text = m_isEditing ? m_typedName + "|" : OnlineManager.Instance.PlayerName;
 	}
 }

@@ -1,9 +1,11 @@
 public class GUIScreen_HubMainMissions : GUIScreen
 {
-	public Mission SelectedMission { get; private set; }
+	Mission m_selectedMission = null;
+
+	public Mission SelectedMission { get { return m_selectedMission; } }
 
 	public void SelectMission(Mission mission)
 	{
-		SelectedMission = mission;
+		m_selectedMission = mission;
 	}
 }

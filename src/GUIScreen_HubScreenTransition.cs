@@ -4,11 +4,8 @@
 /// </summary>
 public class GUIScreen_HubScreenTransition : GUIScreen
 {
-	public string LastTransitionName { get; private set; }
-
 	public void TransitionTo(GUIScreen screen, string transitionName, bool instant, bool modal)
 	{
-		LastTransitionName = transitionName;
 		GUIScreenManager.PushScreen(screen);
 	}
 }

@@ -10,10 +10,12 @@ public class GUIScreen_HubShop : GUIScreen
 
 	public Tab[] tabs = null;
 
-	public Item SelectedItem { get; private set; }
+	Item m_selectedItem = null;
+
+	public Item SelectedItem { get { return m_selectedItem; } }
 
 	public void SelectItem(Item item)
 	{
-		SelectedItem = item;
+		m_selectedItem = item;
 	}
 }

@@ -11,21 +11,23 @@ public class GUIScreen_HubVersus : GUIScreen
 		Choose
 	}
 
-	public DiscoverMode Mode { get; private set; }
+	DiscoverMode m_mode = DiscoverMode.Host;
+
+	public DiscoverMode Mode { get { return m_mode; } }
 
 	public void SetInitialMode(DiscoverMode mode)
 	{
-		Mode = mode;
+		m_mode = mode;
 	}
 
 	public override void OnOpened()
 	{
 		base.OnOpened();
-		if (Mode == DiscoverMode.Host)
+		if (m_mode == DiscoverMode.Host)
 		{
 			Singleton<NetServer>.Instance.StartHosting();
 		}
-		if (Mode != DiscoverMode.Choose)
+		if (m_mode != DiscoverMode.Choose)
 		{
 			Singleton<NetClient>.Instance.Connect(Singleton<NetServer>.Instance);
 		}

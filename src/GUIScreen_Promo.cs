@@ -5,7 +5,9 @@ using UnityEngine;
 /// </summary>
 public class GUIScreen_Promo : GUIScreen
 {
-	public string PromoId { get; private set; }
+	string m_promoId = null;
+
+	public string PromoId { get { return m_promoId; } }
 
 	string NextPromoId
 	{
@@ -17,7 +19,7 @@ public class GUIScreen_Promo : GUIScreen
 	public override void OnOpening()
 	{
 		base.OnOpening();
-		PromoId = NextPromoId;
-		PlayerPrefs.SetInt("promo_shown_" + PromoId, 1);
+		m_promoId = NextPromoId;
+		PlayerPrefs.SetInt("promo_shown_" + m_promoId, 1);
 	}
 }

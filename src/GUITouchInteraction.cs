@@ -23,27 +23,31 @@ public class GUITouchInteraction : MonoBehaviour
 	public FloatRange dragLimitY = new FloatRange(-20.0f, 20.0f);
 	public Zoom zoom = new Zoom();
 
-	public bool IsPressed { get; private set; }
-	public float DragX { get; private set; }
-	public float DragY { get; private set; }
+	bool m_isPressed = false;
+	float m_dragX = 0.0f;
+	float m_dragY = 0.0f;
+
+	public bool IsPressed { get { return m_isPressed; } }
+	public float DragX { get { return m_dragX; } }
+	public float DragY { get { return m_dragY; } }
 
 	public void Reset()
 	{
-		IsPressed = false;
-		DragX = 0.0f;
-		DragY = 0.0f;
+		m_isPressed = false;
+		m_dragX = 0.0f;
+		m_dragY = 0.0f;
 		zoom.value = 0.0f;
 	}
 
 	void OnPress(bool isPressed)
 	{
-		IsPressed = isPressed;
+		m_isPressed = isPressed;
 	}
 
 	void OnDrag(Vector2 delta)
 	{
-		DragX = Mathf.Clamp(DragX + delta.x * dragDegreesPerPixel, dragLimitX.min, dragLimitX.max);
-		DragY = Mathf.Clamp(DragY - delta.y * dragDegreesPerPixel, dragLimitY.min, dragLimitY.max);
+		m_dragX = Mathf.Clamp(m_dragX + delta.x * dragDegreesPerPixel, dragLimitX.min, dragLimitX.max);
+		m_dragY = Mathf.Clamp(m_dragY - delta.y * dragDegreesPerPixel, dragLimitY.min, dragLimitY.max);
 	}
 
 	void OnScroll(float delta)

@@ -13,7 +13,7 @@ public class LocManager : Singleton<LocManager>
 	List<string> m_languages = new List<string>();
 	Dictionary<string, string[]> m_terms = new Dictionary<string, string[]>();
 
-	public string CurrentLanguage { get { return PlayerPrefs.GetString("language", m_languages[0]); } }
+	string CurrentLanguage { get { return PlayerPrefs.GetString("language", m_languages[0]); } }
 
 	protected override void Awake()
 	{

@@ -10,8 +10,6 @@ public class MainCamera : Singleton<MainCamera>
 	CameraTarget m_currentTarget = new CameraTarget();
 	GUIScreen m_targetScreen = null;
 
-	public CameraTarget CurrentTarget { get { return m_currentTarget; } }
-
 	public bool FlipHorizontal { get { return Mission.Instance && Mission.Instance.MirrorMode; } }
 
 	void Update()

@@ -17,11 +17,15 @@ public class Mission : Item
 	public static Action<Mission> Finished;
 	public static Action MusicTrackLoaded;
 
+	bool m_mirrorMode = false;
+	bool m_isStopped = true;
+	int m_score = 0;
+
 	public string MissionId { get { return missionId; } }
 	public Vector3 StartPos { get { return startPos; } }
-	public bool MirrorMode { get; set; }
-	public bool IsStopped { get; set; } = true;
-	public int Score { get; set; }
+	public bool MirrorMode { get { return m_mirrorMode; } set { m_mirrorMode = value; } }
+	public bool IsStopped { get { return m_isStopped; } set { m_isStopped = value; } }
+	public int Score { get { return m_score; } set { m_score = value; } }
 
 	public int BestScore
 	{
@@ -34,14 +38,14 @@ public class Mission : Item
 
 	public void Begin()
 	{
-		IsStopped = false;
-		Score = 0;
+		m_isStopped = false;
+		m_score = 0;
 		GUIScreenManager.PushScreen(null);
 	}
 
 	public List<Challenge> GenerateChallengeList()
 	{
-		return challenges.FindAll(c => c.mirrorMode == MirrorMode && !c.IsComplete);
+		return challenges.FindAll(c => c.mirrorMode == m_mirrorMode && !c.IsComplete);
 	}
 
 	public MissionMedal GetNextTargetMedal()

@@ -5,10 +5,11 @@ public class NetClient : Singleton<NetClient>
 {
 	NetServer m_server = null;
 	NetClientBlackboard m_blackboard;
+	int m_uid = 0;
 
 	public bool IsConnected { get { return m_server; } }
 	public bool IsReadyToConnect { get { return !IsConnected && OnlineManager.Instance.IsLoggedIn; } }
-	public int Uid { get; private set; }
+	public int Uid { get { return m_uid; } }
 	public NetServer Server { get { return m_server; } }
 	public NetClientBlackboard ClientBlackboard { get { return m_blackboard; } }
 
@@ -23,7 +24,7 @@ public class NetClient : Singleton<NetClient>
 		if (server.State == NetServer.StateType.Hosting)
 		{
 			m_server = server;
-			Uid = server.AddClient(this);
+			m_uid = server.AddClient(this);
 		}
 	}
 }

@@ -2,13 +2,13 @@ using System.Collections.Generic;
 
 /// <summary>
 /// What a client shares with the server: speech sent goes through the server to the clients, and
-/// the speech this client got is kept in ReceivedSpeech.
+/// the speech this client got is kept in receivedSpeech.
 /// </summary>
 public class NetClientBlackboard
 {
 	NetClient m_client;
 
-	public List<string> ReceivedSpeech = new List<string>();
+	public List<string> receivedSpeech = new List<string>();
 
 	public NetClientBlackboard(NetClient client)
 	{
@@ -22,6 +22,6 @@ public class NetClientBlackboard
 
 	public void ReceiveSpeech(int fromUid, string line)
 	{
-		ReceivedSpeech.Add(fromUid + ": " + line);
+		receivedSpeech.Add(fromUid + ": " + line);
 	}
 }

@@ -12,12 +12,13 @@ public class NetServer : Singleton<NetServer>
 	}
 
 	List<NetClient> m_clients = new List<NetClient>();
+	StateType m_state = StateType.Initial;
 
-	public StateType State { get; private set; }
+	public StateType State { get { return m_state; } }
 
 	public void StartHosting()
 	{
-		State = StateType.Hosting;
+		m_state = StateType.Hosting;
 	}
 
 	// The uid of the new client

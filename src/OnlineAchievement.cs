@@ -13,13 +13,15 @@ public class OnlineAchievement : MonoBehaviour
 	public Action<OnlineAchievement> Unlocked;
 
 	bool m_isLoaded = false;
+	string m_id = string.Empty;
+	OnlineAccount m_account = null;
 
-	public string Id { get; set; }
-	public OnlineAccount Account { get; set; }
+	public string Id { get { return m_id; } set { m_id = value; } }
+	public OnlineAccount Account { get { return m_account; } set { m_account = value; } }
 	public bool IsLoaded { get { return m_isLoaded; } }
 	public int Progress { get { return PlayerPrefs.GetInt(ProgressKey); } }
 
-	string ProgressKey { get { return "achievement_" + Account.accountType + "_" + Id; } }
+	string ProgressKey { get { return "achievement_" + m_account.accountType + "_" + m_id; } }
 
 	public void Load()
 	{

@@ -86,7 +86,7 @@ public static class OnlineClient
 
 	public static Result GetEvents(out List<OnlineEvent> events)
 	{
-		return Call(() => GameServer.GetEvents().ConvertAll(e => new OnlineEvent { id = e.id, name = e.text }), out events);
+		return Call(() => GameServer.GetEvents().ConvertAll(e => new OnlineEvent()), out events);
 	}
 
 	public static Result GetSaveGame(string playerId, out GameServer.SaveGame saveGame)

@@ -3,6 +3,4 @@
 /// </summary>
 public class OnlineEvent
 {
-	public string id;
-	public string name;
 }

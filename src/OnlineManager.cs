@@ -29,20 +29,24 @@ public class OnlineManager : Singleton<OnlineManager>
 	List<string> m_promoIds = new List<string>();
 	bool m_hasLoadedNews = false;
 	float m_nextLoginTime = 0.0f;
+	bool m_isLoggingIn = false;
+	bool m_isLoggedIn = false;
+	OnlineClient.Result m_lastLoginError = OnlineClient.Result.None;
+	OnlineClient.Result m_lastFriendLookupError = OnlineClient.Result.None;
+	OnlinePlayer m_linkConflictPlayer = null;
 
-	public bool IsLoggingIn { get; private set; }
-	public bool IsLoggedIn { get; private set; }
-	public OnlineClient.Result LastLoginError { get; private set; }
-	public OnlineClient.Result LastFriendLookupError { get; private set; }
+	public bool IsLoggingIn { get { return m_isLoggingIn; } }
+	public bool IsLoggedIn { get { return m_isLoggedIn; } }
+	public OnlineClient.Result LastLoginError { get { return m_lastLoginError; } }
+	public OnlineClient.Result LastFriendLookupError { get { return m_lastFriendLookupError; } }
 
 	public OnlinePlayer Player { get { return m_player; } }
 	public List<OnlinePlayer> FriendPlayers { get { return m_friendPlayers; } }
 	public List<OnlineNewsItem> NewsItems { get { return m_newsItems; } }
 	public List<string> PromoIds { get { return m_promoIds; } }
 
-	// The account and the other player of the last link conflict
-	public OnlineAccount LinkConflictAccount { get; private set; }
-	public OnlinePlayer LinkConflictPlayer { get; private set; }
+	// The other player of the last link conflict
+	public OnlinePlayer LinkConflictPlayer { get { return m_linkConflictPlayer; } }
 
 	public string PlayerName
 	{
@@ -71,7 +75,7 @@ public class OnlineManager : Singleton<OnlineManager>
 
 	void Start()
 	{
-		IsLoggingIn = true;
+		m_isLoggingIn = true;
 	}
 
 	void Update()
@@ -96,13 +100,13 @@ public class OnlineManager : Singleton<OnlineManager>
 	{
 		OnlinePlayer player;
 		OnlineClient.Result result = OnlineClient.Login(DeviceId, out player);
-		IsLoggingIn = false;
+		m_isLoggingIn = false;
 		if (result != OnlineClient.Result.Success)
 		{
 			#if LOCAL_DEBUG
 			Debug.LogWarning("[ONLINE] Login failed: " + result);
 			#endif
-			LastLoginError = result;
+			m_lastLoginError = result;
 			m_nextLoginTime = Time.realtimeSinceStartup + loginRetryDelay;
 			return;
 		}
@@ -110,8 +114,8 @@ public class OnlineManager : Singleton<OnlineManager>
 		// A name typed before the login is kept and sent to the server.
 		string typedName = m_player.name;
 		m_player = player;
-		LastLoginError = OnlineClient.Result.None;
-		IsLoggedIn = true;
+		m_lastLoginError = OnlineClient.Result.None;
+		m_isLoggedIn = true;
 		if (!string.IsNullOrEmpty(typedName))
 		{
 			PlayerName = typedName;
@@ -148,8 +152,7 @@ public class OnlineManager : Singleton<OnlineManager>
 		}
 		else
 		{
-			LinkConflictAccount = account;
-			LinkConflictPlayer = player;
+			m_linkConflictPlayer = player;
 		}
 	}
 
@@ -171,7 +174,7 @@ public class OnlineManager : Singleton<OnlineManager>
 
 	void OnLookupFriendsFinished(OnlineTask task)
 	{
-		LastFriendLookupError = task.LastResult == OnlineClient.Result.Success ? OnlineClient.Result.None : task.LastResult;
+		m_lastFriendLookupError = task.LastResult == OnlineClient.Result.Success ? OnlineClient.Result.None : task.LastResult;
 		if (task.LastResult == OnlineClient.Result.Success)
 		{
 			OnlineTask_LookupAccountFriends accountTask = task as OnlineTask_LookupAccountFriends;

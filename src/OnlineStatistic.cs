@@ -9,9 +9,11 @@ public class OnlineStatistic : MonoBehaviour
 	public Action<OnlineStatistic, int> Incremented;
 
 	bool m_isLoaded = false;
+	string m_id = string.Empty;
+	OnlineAccount m_account = null;
 
-	public string Id { get; set; }
-	public OnlineAccount Account { get; set; }
+	public string Id { get { return m_id; } set { m_id = value; } }
+	public OnlineAccount Account { get { return m_account; } set { m_account = value; } }
 
 	public void Load()
 	{

@@ -3,7 +3,9 @@
 /// </summary>
 public abstract class OnlineTask
 {
-	public OnlineClient.Result LastResult { get; protected set; }
+	protected OnlineClient.Result m_lastResult = OnlineClient.Result.None;
+
+	public OnlineClient.Result LastResult { get { return m_lastResult; } }
 
 	public abstract void Run();
 }

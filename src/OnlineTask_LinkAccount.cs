@@ -4,18 +4,19 @@
 /// </summary>
 public class OnlineTask_LinkAccount : OnlineTask
 {
-	public OnlineAccount Account { get; private set; }
-	public OnlinePlayer ResultPlayer { get; private set; }
+	OnlineAccount m_account;
+	OnlinePlayer m_resultPlayer = null;
+
+	public OnlineAccount Account { get { return m_account; } }
+	public OnlinePlayer ResultPlayer { get { return m_resultPlayer; } }
 
 	public OnlineTask_LinkAccount(OnlineAccount account)
 	{
-		Account = account;
+		m_account = account;
 	}
 
 	public override void Run()
 	{
-		OnlinePlayer player;
-		LastResult = OnlineClient.LinkAccount(OnlineManager.Instance.Player.id, Account.accountType, Account.AccountId, out player);
-		ResultPlayer = player;
+		m_lastResult = OnlineClient.LinkAccount(OnlineManager.Instance.Player.id, m_account.accountType, m_account.AccountId, out m_resultPlayer);
 	}
 }

@@ -5,18 +5,18 @@ using System.Collections.Generic;
 /// </summary>
 public class OnlineTask_LookupAccountFriends : OnlineTask
 {
-	public OnlineAccount Account { get; private set; }
-	public List<OnlinePlayer> ResultPlayers { get; private set; }
+	OnlineAccount m_account;
+	List<OnlinePlayer> m_resultPlayers = null;
+
+	public List<OnlinePlayer> ResultPlayers { get { return m_resultPlayers; } }
 
 	public OnlineTask_LookupAccountFriends(OnlineAccount account)
 	{
-		Account = account;
+		m_account = account;
 	}
 
 	public override void Run()
 	{
-		List<OnlinePlayer> players;
-		LastResult = OnlineClient.LookupAccountFriends(Account.accountType, Account.FriendAccountIds, out players);
-		ResultPlayers = players;
+		m_lastResult = OnlineClient.LookupAccountFriends(m_account.accountType, m_account.FriendAccountIds, out m_resultPlayers);
 	}
 }

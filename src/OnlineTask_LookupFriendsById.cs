@@ -6,8 +6,9 @@ using System.Collections.Generic;
 public class OnlineTask_LookupFriendsById : OnlineTask
 {
 	List<string> m_playerIds;
+	List<OnlinePlayer> m_resultPlayers = null;
 
-	public List<OnlinePlayer> ResultPlayers { get; private set; }
+	public List<OnlinePlayer> ResultPlayers { get { return m_resultPlayers; } }
 
 	public OnlineTask_LookupFriendsById(List<string> playerIds)
 	{
@@ -16,8 +17,6 @@ public class OnlineTask_LookupFriendsById : OnlineTask
 
 	public override void Run()
 	{
-		List<OnlinePlayer> players;
-		LastResult = OnlineClient.LookupPlayers(m_playerIds, out players);
-		ResultPlayers = players;
+		m_lastResult = OnlineClient.LookupPlayers(m_playerIds, out m_resultPlayers);
 	}
 }

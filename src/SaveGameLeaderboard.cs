@@ -7,8 +7,11 @@ public class SaveGameLeaderboard
 {
 	public class Entry : ILeaderboardEntry
 	{
-		public string Name { get; set; }
-		public int Score { get; set; }
+		string m_name;
+		int m_score;
+
+		public string Name { get { return m_name; } set { m_name = value; } }
+		public int Score { get { return m_score; } set { m_score = value; } }
 	}
 
 	List<Entry> m_entries = new List<Entry>();

@@ -55,7 +55,7 @@ public static class GameServer
 		if (Offline) throw new NetworkException();
 	}
 
-	public static Player FindPlayer(string id)
+	static Player FindPlayer(string id)
 	{
 		return Players.Find(p => p.id == id);
 	}

@@ -4,11 +4,10 @@
 // Not Prime31's code.
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace Prime31
 {
-	public enum FacebookSessionLoginBehavior { WithFallbackToWebView, WithNoFallbackToWebView, NativeOnly }
+	public enum FacebookSessionLoginBehavior { NativeOnly }
 
 	public class P31Error
 	{
@@ -36,7 +35,6 @@ namespace Prime31
 	public class FacebookFriend
 	{
 		public string id;
-		public string name;
 	}
 
 	public class FacebookFriendsResult
@@ -105,7 +103,7 @@ namespace Prime31
 		{
 			if (!IsDialogOpen) return;
 			IsDialogOpen = false;
-			s_accessToken = "token-" + Profile.id + "-" + Time.frameCount;
+			s_accessToken = "token-" + Profile.id;
 			if (FacebookManager.sessionOpenedEvent != null) FacebookManager.sessionOpenedEvent();
 		}
 

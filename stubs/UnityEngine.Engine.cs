@@ -34,7 +34,6 @@ namespace UnityEngine
 			s_coroutines.Clear();
 			s_invokes.Clear();
 			Time.time = 0.0f;
-			Time.frameCount = 0;
 			Input.EndFrame();
 		}
 
@@ -43,7 +42,6 @@ namespace UnityEngine
 		{
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
-			Time.frameCount++;
 
 			// Every new behaviour starts before any behaviour updates in this frame.
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())

@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
-		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y); }
 	}
 
 	public struct Vector3
@@ -79,13 +78,9 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
-		public static float Max(float a, float b) { return Math.Max(a, b); }
 		public static int Max(int a, int b) { return Math.Max(a, b); }
-		public static float Min(float a, float b) { return Math.Min(a, b); }
 		public static int Min(int a, int b) { return Math.Min(a, b); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
-		public static int Clamp(int v, int min, int max) { return v < min ? min : (v > max ? max : v); }
 		public static float Clamp01(float v) { return Clamp(v, 0.0f, 1.0f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }

@@ -14,12 +14,11 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get { return time; } }
-		public static int frameCount { get; internal set; }
 	}
 
-	public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, IPhonePlayer, Android }
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, Android }
+	public enum DeviceType { Handheld, Console, Desktop }
+	public enum LogType { Warning, Log }
 
 	public static class Application
 	{
@@ -106,7 +105,7 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void Save()
+		static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
 			var lines = new List<string>();
@@ -115,7 +114,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Escape, LeftArrow, RightArrow, UpArrow, DownArrow, Return }
+	public enum KeyCode { Escape, LeftArrow, RightArrow, UpArrow, DownArrow }
 
 	/// <summary>Keys are handed over by the program that runs the frames, for one frame.</summary>
 	public static class Input

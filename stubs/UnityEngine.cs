@@ -26,8 +26,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-		public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
-
 		/// <summary>Clones the game object tree of original and points references inside it at the clones.</summary>
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
@@ -86,8 +84,6 @@ namespace UnityEngine
 			foreach (Component c in t.gameObject.m_components) if (c is T && c) found.Add((T)c);
 			foreach (Transform child in t.m_children) Collect(child, includeInactive, found);
 		}
-
-		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component

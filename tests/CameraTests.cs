@@ -10,9 +10,10 @@ public class CameraTests : HubTest
 	{
 		SaveGameManager.Current.unlockedItems.Add("canyon");
 		Open(0.25f);
-		Assert.NotEqual(scene.missions[2].StartPos, MainCamera.Instance.CurrentTarget.pos);
+		Vector3 settled = scene.missions[2].StartPos + title.cameraTargetSettings.offset;
+		Assert.NotEqual(settled, CameraPosition);
 		Engine.Run(0.5f, Frame);
-		Assert.Equal(scene.missions[2].StartPos, MainCamera.Instance.CurrentTarget.pos);
+		Assert.Equal(settled, CameraPosition);
 
 		Engine.Run(4.0f, Frame);
 		Vector3 swaying = CameraPosition;

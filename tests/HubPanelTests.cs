@@ -92,7 +92,6 @@ public class HubPanelTests : HubTest
 		Back();
 		Click(title.adGiftButton);
 		Assert.IsType<GUIScreen_HubGift>(GUIScreenManager.CurrentScreen);
-		Assert.Equal("gift", GUIScreen.Get<GUIScreen_HubScreenTransition>().LastTransitionName);
 		Back();
 		Engine.Step(Frame);
 		Assert.Equal(50, SaveGameManager.Coins);

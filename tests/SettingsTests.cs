@@ -89,16 +89,17 @@ public class SettingsTests : HubTest
 		Click(title.generalSettings.sfxButton);
 		Click(title.generalSettings.musicButton);
 		Assert.False(SoundManager.Instance.musicSource.isPlaying);
+		Click(title.generalSettings.musicButton);
+		Assert.True(SoundManager.Instance.musicSource.isPlaying);
+		Assert.Equal("title_theme", SoundManager.Instance.musicSource.clip.name);
+		Click(title.generalSettings.musicButton);
 
+		HubScene.Load(dataPath);
 		Assert.False(ChallengeManager.Instance.AutoShowChallenges);
 		Assert.True(TrickShotManager.Instance.DisableAutomaticPhotos);
 		Assert.True(ScreenshotManager.Instance.HighQualityPhotosEnabled);
 		Assert.False(SoundManager.Instance.SFXEnabled);
-		Assert.Equal("0", System.Array.Find(System.IO.File.ReadAllLines(System.IO.Path.Combine(dataPath, "playerprefs.txt")), l => l.StartsWith("music_enabled")).Split('\t')[1]);
-
-		Click(title.generalSettings.musicButton);
-		Assert.True(SoundManager.Instance.musicSource.isPlaying);
-		Assert.Equal("title_theme", SoundManager.Instance.musicSource.clip.name);
+		Assert.False(SoundManager.Instance.MusicEnabled);
 	}
 
 	[Fact]

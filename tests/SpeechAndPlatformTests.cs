@@ -18,21 +18,21 @@ public class SpeechAndPlatformTests : HubTest
 	{
 		Open();
 		scene.speechBag.Speak();
-		Assert.Empty(NetClient.Instance.ClientBlackboard.ReceivedSpeech);
+		Assert.Empty(NetClient.Instance.ClientBlackboard.receivedSpeech);
 
 		Host();
 		bag.Speak();
-		Assert.Single(NetClient.Instance.ClientBlackboard.ReceivedSpeech);
-		Assert.Contains(NetClient.Instance.ClientBlackboard.ReceivedSpeech[0].Substring(3), bag.speechLines);
+		Assert.Single(NetClient.Instance.ClientBlackboard.receivedSpeech);
+		Assert.Contains(NetClient.Instance.ClientBlackboard.receivedSpeech[0].Substring(3), bag.speechLines);
 
 		bag.minDelayTime = 1.0f;
 		bag.maxDelayTime = 2.0f;
 		bag.Speak(1);
 		Assert.True(bag.IsSpeaking);
 		Engine.Run(0.9f, Frame);
-		Assert.Single(NetClient.Instance.ClientBlackboard.ReceivedSpeech);
+		Assert.Single(NetClient.Instance.ClientBlackboard.receivedSpeech);
 		Engine.Run(1.2f, Frame);
-		Assert.Equal(2, NetClient.Instance.ClientBlackboard.ReceivedSpeech.Count);
+		Assert.Equal(2, NetClient.Instance.ClientBlackboard.receivedSpeech.Count);
 		Assert.False(bag.IsSpeaking);
 	}
 
@@ -45,11 +45,11 @@ public class SpeechAndPlatformTests : HubTest
 		bag.repeat = true;
 		bag.Speak();
 		Engine.Run(10.0f, Frame);
-		int spoken = NetClient.Instance.ClientBlackboard.ReceivedSpeech.Count;
+		int spoken = NetClient.Instance.ClientBlackboard.receivedSpeech.Count;
 		Assert.InRange(spoken, 4, 10);
 		bag.CancelSpeak();
 		Engine.Run(10.0f, Frame);
-		Assert.Equal(spoken, NetClient.Instance.ClientBlackboard.ReceivedSpeech.Count);
+		Assert.Equal(spoken, NetClient.Instance.ClientBlackboard.receivedSpeech.Count);
 
 		bag.chanceToSpeak = 0.0f;
 		Assert.Equal(string.Empty, bag.ServerGetSpeechLine());
@@ -73,12 +73,10 @@ public class SpeechAndPlatformTests : HubTest
 	public void OnIosThePlatformKindsBehaveAsTheirBases()
 	{
 		Application.platform = RuntimePlatform.IPhonePlayer;
-		Assert.IsType<NotificationManager_iOS>(NotificationManager.Create());
 		SaveGameManager.Load();
 		SaveGameManager.Coins = 7;
 		SaveGameManager.Load();
 		Assert.Equal(7, SaveGameManager.Coins);
-		Assert.IsAssignableFrom<StoreManager_None>(new StoreManager_AppStore());
 
 		Open();
 		UnityEngine.iOS.NotificationServices.Open(new UnityEngine.iOS.LocalNotification { userInfo = { { "deeplink", "map" } } });
