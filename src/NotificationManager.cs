@@ -59,12 +59,14 @@ public class NotificationManager
 			case "news": screen = GUIScreen.Get<GUIScreen_HubNews>(); break;
 			case "photos": screen = GUIScreen.Get<GUIScreen_HubPhotos>(); break;
 			case "gift":
-				screen = GUIScreen.Get<GUIScreen_HubGift>();
-				GUIScreen.Get<GUIScreen_HubGift>().SetZoneId(GUIScreen.Get<GUIScreen_Title>().adZoneId);
+				GUIScreen_HubGift giftScreen = GUIScreen.Get<GUIScreen_HubGift>();
+				giftScreen.SetZoneId(GUIScreen.Get<GUIScreen_Title>().adZoneId);
+				screen = giftScreen;
 				break;
 			case "versus":
-				screen = GUIScreen.Get<GUIScreen_HubVersus>();
-				GUIScreen.Get<GUIScreen_HubVersus>().SetInitialMode(GUIScreen_HubVersus.DiscoverMode.Choose);
+				GUIScreen_HubVersus versusScreen = GUIScreen.Get<GUIScreen_HubVersus>();
+				versusScreen.SetInitialMode(GUIScreen_HubVersus.DiscoverMode.Choose);
+				screen = versusScreen;
 				break;
 		}
 		if (screen)

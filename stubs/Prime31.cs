@@ -122,7 +122,7 @@ namespace Prime31
 		/// <summary>A graph request fails, for example because the session was ended on Facebook.</summary>
 		public static void FailGraphRequest(string message)
 		{
-			s_accessToken = null;
+			Expire();
 			if (FacebookManager.graphRequestFailedEvent != null) FacebookManager.graphRequestFailedEvent(new P31Error { message = message, code = 190 });
 		}
 
