@@ -292,8 +292,8 @@ public class HubScene
 		facebook.iconName = "icon_facebook";
 		facebook.displayName = "ACCOUNT_FACEBOOK";
 		List<OnlineAccount> accounts = new List<OnlineAccount> { facebook };
-		// Game Center is an iOS service: only an iOS build holds it.
-		if (Application.platform == RuntimePlatform.IPhonePlayer)
+		// Game Center is held by an iOS build, and by an Android TV build, where Facebook leaves itself out.
+		if (Application.platform == RuntimePlatform.IPhonePlayer || PlatformUtils.IsAndroidTV())
 		{
 			gameCenter = Scene.Create<OnlineAccount_GameCenter>("gamecenter");
 			gameCenter.accountType = "gamecenter";

@@ -161,8 +161,11 @@ public class OnlineTests : HubTest
 		Application.platform = RuntimePlatform.Android;
 		SystemInfo.deviceType = DeviceType.Console;
 		scene = HubScene.Load(dataPath);
+		title = scene.title;
+		Open();
 		SystemInfo.deviceType = DeviceType.Desktop;
-		Assert.Empty(OnlineAccount.Instances);
+		Assert.Equal("icon_gamecenter", title.accountsIconSprite.spriteName);
+		Assert.Equal(new OnlineAccount[] { scene.gameCenter }, OnlineAccount.Instances);
 	}
 
 	[Fact]
