@@ -1985,7 +1985,8 @@ public class GUIScreen_Title : GUIScreen
 	{
 		Item newItem = null;
 		// Boosters are drawn with shopItemBoosterChance (10% by default), and locked items
-		// otherwise. If that draw fails, the draw falls back to all available items.
+		// otherwise. If that draw fails, the draw falls back to all available items, and then to
+		// the item shown, so the cycler asks again later.
 		if (UnityEngine.Random.value <= shopItemBoosterChance)
 		{
 			newItem = TryGetRandomItem(currentItem, m_randomBoosters);
@@ -1998,7 +1999,7 @@ public class GUIScreen_Title : GUIScreen
 		{
 			newItem = TryGetRandomItem(currentItem, m_randomItems);
 		}
-		return newItem;
+		return newItem ? newItem : currentItem;
 	}
 
 	private void PopulateRandomWorldMapMissions()
