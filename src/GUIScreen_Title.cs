@@ -1442,12 +1442,12 @@ public class GUIScreen_Title : GUIScreen
 		// Have to do it backwards because of the order of creation
 		for (int i = missionChallenges.Count - 1; i >= 0; i--)
 		{
-			GUIElement_HubChallenge challenge = challenges.challengeList.GetElementAt<GUIElement_HubChallenge>(i);
+			GUIElement_HubChallenge challengeElement = challenges.challengeList.GetElementAt<GUIElement_HubChallenge>(i);
 			// Hacky but we can't currently tell how many buttons there will be until we have added them
-			if( challenge.skipButton.gameObject.activeSelf )
+			if( challengeElement.skipButton.gameObject.activeSelf )
 			{
-				challenge.skipButton.navigation.down = belowSkipButtonObj;
-				belowSkipButtonObj = challenge.skipButton.gameObject;
+				challengeElement.skipButton.navigation.down = belowSkipButtonObj;
+				belowSkipButtonObj = challengeElement.skipButton.gameObject;
 			}
 		}
 				
@@ -1628,7 +1628,7 @@ public class GUIScreen_Title : GUIScreen
 		// floor(0.6 * 4) = 2, and only a ratio of 1.0 reaches the last index. The index is used
 		// without clamping, so the ratio must stay in 0..1 and the renderer array must not be
 		// empty.
-		int fillIndex = Mathf.FloorToInt(fillRatio * ((float)progress.comboFillRenderers.Length - 1));
+		int fillIndex = Mathf.FloorToInt(fillRatio * (progress.comboFillRenderers.Length - 1));
 		
 		for (int i = 0; i < progress.comboFillRenderers.Length; i++)
 		{
@@ -1805,8 +1805,7 @@ public class GUIScreen_Title : GUIScreen
 		m_selectedFriend = null;
 
 		// Remove stored online friend
-		SaveGameManager.
-			RemoveFriend(friendElement.Player.id);
+		SaveGameManager.RemoveFriend(friendElement.Player.id);
 		OnlineManager.Instance.FriendPlayers.Remove(friendElement.Player);
 		friends.friendList.UpdateElementPositions();
 	}
