@@ -62,7 +62,7 @@ public class SpeechBag : MonoBehaviour
     {
         m_toPlayerUID = toPlayerUID;
         CancelSpeak();
-        m_delayTime = UnityEngine.Random.Range( minDelayTime, maxDelayTime );
+        m_delayTime = Random.Range( minDelayTime, maxDelayTime );
         if( m_delayTime <= 0 )
         {
             SendSpeech();
@@ -70,7 +70,7 @@ public class SpeechBag : MonoBehaviour
         else
         {
             m_isInvokeActive = true;
-            base.Invoke( "SendSpeech", m_delayTime );
+            Invoke( "SendSpeech", m_delayTime );
         }
     }
 
